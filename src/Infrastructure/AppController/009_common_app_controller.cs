@@ -1,5 +1,13 @@
 namespace Infrastructure.AppController
 {
+    public interface IRequest
+    {
+    }
+
+    public interface IApplicationEvent
+    {
+    }
+
     /// <summary>
     /// ApplicationController resolves a single handler per request type and throws if none is
     /// registered.

@@ -1,0 +1,7 @@
+namespace Infrastructure.Environment
+{
+    public interface IProcessInvoker
+    {
+        void Start(string name, string arguments);
+    }
+}
