@@ -10,9 +10,9 @@ namespace DorsaRia.Settings
     {
         public static IFiscalStorageDriver CreateDriver(this SerialPortSettings settings)
         {
-            // The factory builds a new connection on each call; ReadTimeout fills both timeout
-            // arguments.
-            return new FiscalStorageDriver(() => new SerialConnection(settings.PortName, settings.BaudRate2, settings.ReadTimeout, settings.ReadTimeout), settings);
+            // The factory builds a new connection on each call, with the configured read and write
+            // timeouts.
+            return new FiscalStorageDriver(() => new SerialConnection(settings.PortName, settings.BaudRate2, settings.ReadTimeout, settings.WriteTimeout), settings);
         }
     }
 }

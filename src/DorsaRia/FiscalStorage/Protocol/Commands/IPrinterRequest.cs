@@ -1,0 +1,12 @@
+namespace DorsaRia.FiscalStorage.Protocol.Commands
+{
+    public interface IPrinterRequest
+    {
+        byte CommandCode { get; }
+
+        /// <summary>
+        /// The command code, then the parameters.
+        /// </summary>
+        byte[] ToBytes();
+    }
+}
