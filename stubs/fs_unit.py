@@ -10,6 +10,7 @@ import datetime
 import os
 import struct
 import sys
+import time
 
 PASSWORD = 1234  # the technician password the unit starts with
 
@@ -110,7 +111,12 @@ class Unit:
         return b"\0"
 
     def update(self, _):
-        """The switch to update and the EFN-B1 update: nothing to do here."""
+        """The switch to update: nothing to do here."""
+        return b"\0"
+
+    def update_efnb1(self, _):
+        """The EFN-B1 update runs long on the unit: a few seconds here."""
+        time.sleep(3)
         return b"\0"
 
 
@@ -129,7 +135,7 @@ COMMANDS = {
     0xA6: (4, Unit.write_next_fp),
     0xA7: (2, Unit.write_settings),
     0xA8: (0, Unit.update),
-    0xAF: (0, Unit.update),
+    0xAF: (0, Unit.update_efnb1),
 }
 
 

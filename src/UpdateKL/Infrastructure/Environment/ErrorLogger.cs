@@ -7,8 +7,8 @@ namespace UpdateKL.Infrastructure.Environment
     {
         public static void WriteError(System.Exception exc)
         {
-            // Appends to a relative path with no separator between entries, in UTF-16.
-            File.AppendAllText(@"Error.log", exc.ToString(), Encoding.Unicode);
+            // Appends to a relative path in UTF-16, each entry ending with a line break.
+            File.AppendAllText(@"Error.log", exc + System.Environment.NewLine, Encoding.Unicode);
         }
     }
 }

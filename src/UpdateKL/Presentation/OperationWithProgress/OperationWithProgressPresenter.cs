@@ -3,7 +3,7 @@ using Device.Driver;
 using Infrastructure.Presentation;
 using LinqBridge;
 using DorsaRia.FiscalStorage.Protocol;
-using Action = LinqBridge.Action;
+using Action = System.Action;
 
 namespace UpdateKL.Presentation.OperationWithProgress
 {
