@@ -11,11 +11,12 @@ using Device.Protocol;
 class FakeConnection : ISerialConnection, IEklzCommandWriterFactory
 {
     public readonly List<byte[]> Written = new List<byte[]>();
+    public readonly List<int> Timeouts = new List<int>();
     private readonly Queue<byte> _input = new Queue<byte>();
 
     public int BaudRate { get { return 9600; } }
     public int ReadTimeout { get; set; }
-    public void Write(byte[] bytes) { Written.Add(bytes); }
+    public void Write(byte[] bytes) { Written.Add(bytes); Timeouts.Add(ReadTimeout); }
     public byte[] Read(int count) { var bytes = new byte[count]; for (var i = 0; i < count; i++) bytes[i] = ReadByte(); return bytes; }
     public byte ReadByte() { if (_input.Count == 0) throw new TimeoutException(); return _input.Dequeue(); }
     public void Dispose() { }
