@@ -33,5 +33,5 @@ class FakeConnection : ISerialConnection, IEklzCommandWriterFactory
     }
 
     /// <summary>The request bodies written, as hex.</summary>
-    public string[] Requests { get { return Written.Select(f => BitConverter.ToString(f, 2, f.Length - 3)).ToArray(); } }
+    public string Requests { get { return string.Join(" ", Written.Select(f => BitConverter.ToString(f, 2, f.Length - 3))); } }
 }

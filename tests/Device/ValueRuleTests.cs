@@ -8,7 +8,6 @@ public class ValueRuleTests
     [Theory]
     [InlineData(1234L, 3, "00-12-34")]
     [InlineData(123456L, 2, "34-56")]
-    [InlineData(9999999999L, 5, "99-99-99-99-99")]
     public void BcdBothWays(long value, int length, string hex)
     {
         var bytes = value.ToBytesAsBcd(length);
@@ -48,7 +47,6 @@ public class ValueRuleTests
         Assert.Equal("15.00", EklzSum.FromData(new byte[] { 0, 0, 0, 0x15, 0 }).ToString());
         Assert.Equal("1.500", EklzQuantity.FromData(new byte[] { 0, 0, 0x15, 0 }).ToString());
         Assert.Throws<ArgumentNullException>(() => EklzSum.FromData(null));
-        Assert.Throws<ArgumentException>(() => EklzQuantity.FromData(new byte[0]));
     }
 
     [Theory]

@@ -3,7 +3,7 @@ using Device;
 using Device.Driver;
 using Xunit;
 
-public class DriverJobTests
+public class DriverTests
 {
     private readonly FakeConnection _line = new FakeConnection();
     private readonly SerialPortSettings _settings = new SerialPortSettings();
@@ -17,7 +17,7 @@ public class DriverJobTests
         Assert.Equal("0012345678", raw.ReadEklzNumber(_settings));
         raw.SetBaudRate(_settings, 57600);
         Assert.True(new EklzVersion(Uow().GetVersion()).IsEmulator());
-        Assert.Equal(new[] { "01", "94", "1F-05", "01" }, _line.Requests);
+        Assert.Equal("01 94 1F-05 01", _line.Requests);
     }
 
     [Fact]
@@ -52,9 +52,8 @@ public class DriverJobTests
         uow.ActivizeWithKpkValue(new Activiation { DateTime = new DateTime(2026, 12, 13, 10, 5, 0), Rnm = 1, Inn = 2, Format = 16, KpkValue = 654321 });
         uow.SendUpdateCommand();
         var zeros = "-00-00-00-00-00-00-00-00-00-00-00-00-00-00";
-        Assert.Equal(new[] { "1D-12-34-56-78-90", "20" + zeros + "-12-34", "21" + zeros + "-56-78", "1E", "1F-02", "22" + zeros + "-56-78", "1C-00-00-01-00",
-                             "1A-26-12-13-10-05-12-34-56-78-90-12-00-77-01-23-45-67-28", "1B-26-12-13-10-05-00-00-00-00-00-01-00-00-00-00-00-02-10-65-43-21", "3C" },
-                     _line.Requests);
+        Assert.Equal("1D-12-34-56-78-90 20{0}-12-34 21{0}-56-78 1E 1F-02 22{0}-56-78 1C-00-00-01-00 1A-26-12-13-10-05-12-34-56-78-90-12-00-77-01-23-45-67-28 ".F(zeros) +
+                     "1B-26-12-13-10-05-00-00-00-00-00-01-00-00-00-00-00-02-10-65-43-21 3C", _line.Requests);
         Assert.Equal(new[] { 0, 5000, 5000, 100000, 0, 5000, 0, 0, 0, 0 }, _line.Timeouts);
     }
 
@@ -80,9 +79,7 @@ public class DriverJobTests
         uow.CloseDocument(new DateTime(2026, 12, 13, 11, 0, 0), 1, 654321);
         uow.CloseSession(new DateTime(2026, 12, 13, 23, 59, 0), 2);
         uow.CloseSession(new DateTime(2026, 12, 13, 23, 59, 0), 2, 42);
-        Assert.Equal(new[] { "10-01-00-00-15-00-00-00-00-15-00", "11-02-00-00-10-00-00-00-00-00-01", "12-03-00-00-10-00-00-00-00-00-01", "13-12-00-00-10-00-00-00-00-00-01",
-                             "14-00-00-00-02-00", "15-00-00-00-01-00", "23-10-01-95-AB-A5-A1", "23-11-02", "23-12-03", "23-13-04", "23-14-00", "23-15-00", "23-16-00",
-                             "16-26-12-13-11-00-01", "17-26-12-13-11-00-01-65-43-21", "18-26-12-13-23-59-02", "19-26-12-13-23-59-02-00-00-42" },
+        Assert.Equal("10-01-00-00-15-00-00-00-00-15-00 11-02-00-00-10-00-00-00-00-00-01 12-03-00-00-10-00-00-00-00-00-01 13-12-00-00-10-00-00-00-00-00-01 14-00-00-00-02-00 15-00-00-00-01-00 23-10-01-95-AB-A5-A1 23-11-02 23-12-03 23-13-04 23-14-00 23-15-00 23-16-00 16-26-12-13-11-00-01 17-26-12-13-11-00-01-65-43-21 18-26-12-13-23-59-02 19-26-12-13-23-59-02-00-00-42",
                      _line.Requests);
     }
 
@@ -102,7 +99,62 @@ public class DriverJobTests
         Assert.Equal(new[] { new byte[] { 1, 2 } }, uow.ReadActivizationReportBin());
         _line.Reply(0).Reply(0, 3).Reply(0x80, 4).Reply(8);
         Assert.Equal(new[] { new byte[] { 3 }, new byte[] { 4 } }, uow.ReadShiftControlStripBin(258));
-        Assert.Equal(new[] { "04", "08", "09", "09", "04", "05-00-01", "09", "04", "06-01-00-01-00-02", "04", "06-00-00-01-00-02", "09",
-                             "04", "0A", "0C", "04", "0B-01-02", "0C", "0C" }, _line.Requests);
+        Assert.Equal("04 08 09 09 04 05-00-01 09 04 06-01-00-01-00-02 04 06-00-00-01-00-02 09 04 0A 0C 04 0B-01-02 0C 0C", _line.Requests);
+    }
+
+    [Fact]
+    public void ShortVersionReplyMeansNoUnitAndUnsupportedRateIsNotSent()
+    {
+        Assert.Equal("ЭКЛЗ не подключена", Assert.Throws<EklzException>(() => new RawEklzManager(_line.Reply(0)).CheckConnection(_settings)).Message);
+        Assert.Throws<EklzException>(() => new RawEklzManager(_line).SetBaudRate(_settings, 14400));
+        Assert.Single(_line.Written);
+    }
+
+    [Theory]
+    [InlineData(1, true)]
+    [InlineData(2, true)]
+    [InlineData(0x81, true)]
+    [InlineData(0x82, true)]
+    [InlineData(3, false)]
+    public void FailedInitializationHintsAtThePasswordAndSetsNoRate(byte code, bool hint)
+    {
+        _line.Reply(code);
+        var e = Assert.Throws<EklzException>(() => Uow().InitializeEklz());
+        Assert.Equal(code, e.ErrorCode);
+        Assert.Equal(hint, e.Message.Contains("Проверьте пароль ЦТО в настройках программы!"));
+        Assert.Single(_line.Written);
+    }
+
+    [Fact]
+    public void FailedTextWriteThrowsItsMessage()
+    {
+        _line.Reply(2);
+        var e = Assert.Throws<EklzException>(() => Uow().WriteSaleText(3, "x"));
+        Assert.Equal(2, e.ErrorCode);
+        Assert.StartsWith("Не удалось записть текст продажи для секции 3", e.Message);
+    }
+
+    [Theory]
+    [InlineData(8)]
+    [InlineData(0x88)]
+    [InlineData(3)]
+    public void ControlStripEndsOnNoDataAndThrowsOtherErrors(byte last)
+    {
+        _line.Reply(0).Text(0, "ПРОДАЖА").Reply(last);
+        if (last == 3)
+            Assert.Equal(3, Assert.Throws<EklzException>(() => Uow().ReadShiftControlStrip(1)).ErrorCode);
+        else
+            Assert.Equal(new[] { "ПРОДАЖА" }, Uow().ReadShiftControlStrip(1));
+    }
+
+    [Fact]
+    public void BadChecksumIsAskedAgainOnlyForQueries()
+    {
+        _line.Frame(new byte[] { 0, 0x41, 0 }, 1).Text(0, "V\0");
+        Assert.Equal("V\0", Uow().GetVersion());
+        Assert.Equal(2, _line.Written.Count);
+        _line.Frame(new byte[] { 0 }, 1).Reply(0);
+        Assert.Equal("ЭКЛЗ не отвечает", Assert.Throws<EklzException>(() => Uow().WriteCharge(new EklzSum(1))).Message);
+        Assert.Equal(3, _line.Written.Count);
     }
 }
