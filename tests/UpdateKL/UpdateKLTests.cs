@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
 using System.Text;
@@ -14,15 +15,27 @@ using Xunit;
 
 namespace Tests.UpdateKL
 {
-    public class RecordingView : IOperationWithProgressView
+    /// <summary>
+    /// Plays the UI thread: what is posted to it runs while the modal view is shown, until it closes.
+    /// </summary>
+    public class RecordingView : SynchronizationContext, IOperationWithProgressView
     {
         public readonly List<string> Calls = new List<string>();
-        private readonly ManualResetEvent closed = new ManualResetEvent(false);
-        public event EventHandler Closed;
+        private readonly BlockingCollection<Action> posted = new BlockingCollection<Action>();
+        private bool closed;
+        public event EventHandler Closed { add { } remove { } }
+        public override void Post(SendOrPostCallback d, object state) { posted.Add(() => d(state)); }
         public void SetMessage(string message) { Calls.Add("message:" + message); }
         public void ShowView() { Calls.Add("show"); }
-        public void ShowModalView() { Calls.Add("modal"); closed.WaitOne(5000); }
-        public void CloseView() { Calls.Add("close"); closed.Set(); }
+        public void CloseView() { Calls.Add("close"); closed = true; }
+
+        public void ShowModalView()
+        {
+            Calls.Add("modal");
+            Action next;
+            while (!closed && posted.TryTake(out next, 5000))
+                next();
+        }
     }
 
     public class RecordingBoxes : IMessageBoxCreator
@@ -33,9 +46,9 @@ namespace Tests.UpdateKL
         public bool? AskUserWithCancellation(string question) { return true; }
         public bool? AskUserWithCancellation(string message, string caption) { return true; }
         public bool? AskUserWithCancellationAdv(string message, string agreeText, string disagreeText) { return true; }
-        public void ShowInfo(string message) { lock (Shown) Shown.Add("info:" + message); }
+        public void ShowInfo(string message) { Shown.Add("info:" + message); }
         public void ShowInfo(string message, string caption) { ShowInfo(message); }
-        public void ShowError(string message) { lock (Shown) Shown.Add("error:" + message); }
+        public void ShowError(string message) { Shown.Add("error:" + message); }
         public void ShowError(string message, string caption) { ShowError(message); }
     }
 
@@ -55,10 +68,11 @@ namespace Tests.UpdateKL
             container.Inject<IOperationWithProgressView>(view);
             container.Inject<IMessageBoxCreator>(boxes);
 
+            SynchronizationContext.SetSynchronizationContext(view);
             container.GetInstance<OperationWithProgressPresenter>().Execute(action, "Обновление", "Готово");
+            SynchronizationContext.SetSynchronizationContext(null);
 
-            Assert.True(SpinWait.SpinUntil(() => boxes.Shown.Count > 0, 5000));
-            return boxes.Shown[0];
+            return Assert.Single(boxes.Shown);
         }
 
         [Fact]
@@ -66,10 +80,10 @@ namespace Tests.UpdateKL
         {
             File.Delete("Error.log");
             var view = new RecordingView();
-            var worker = Thread.CurrentThread;
+            var uiThread = Thread.CurrentThread;
             var ranElsewhere = false;
 
-            Assert.Equal("info:Готово", Run(() => ranElsewhere = Thread.CurrentThread != worker, view));
+            Assert.Equal("info:Готово", Run(() => ranElsewhere = Thread.CurrentThread != uiThread, view));
             Assert.Equal(new[] { "message:Обновление", "modal", "close" }, view.Calls);
             Assert.True(ranElsewhere);
 
