@@ -1,9 +1,7 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using Device;
-using Device.Protocol;
 using DorsaRia.FiscalStorage;
 using DorsaRia.FiscalStorage.Protocol;
 using DorsaRia.FiscalStorage.Protocol.Infrastructure;
@@ -12,31 +10,14 @@ using Xunit;
 namespace DorsaRiaTests
 {
     /// <summary>
-    /// Records what is written and plays back queued reply bytes; an empty queue times out.
+    /// The fake line with fiscal-storage reply frames queued on it.
     /// </summary>
-    public class FakeSerial : ISerialConnection
+    public class FakeSerial : FakeLine
     {
-        public readonly List<byte[]> Written = new List<byte[]>();
-        public readonly List<int> Timeouts = new List<int>();
-        public readonly Queue<byte> Replies = new Queue<byte>();
-        public int BaudRate => 115200;
-        public int ReadTimeout { get => Timeouts.Last(); set => Timeouts.Add(value); }
-        public void Write(byte[] bytes) => Written.Add(bytes);
-        public byte[] Read(int count)
-        {
-            var data = new byte[count];
-            for (var i = 0; i < count; i++)
-                data[i] = ReadByte();
-            return data;
-        }
-
-        public byte ReadByte() => Replies.Count > 0 ? Replies.Dequeue() : throw new TimeoutException();
-        public void Dispose() { }
-
         public FakeSerial Reply(params byte[] data)
         {
             foreach (var b in new FSMessage(data).ToBytes())
-                Replies.Enqueue(b);
+                Input.Enqueue(b);
             return this;
         }
 
@@ -239,11 +220,11 @@ namespace DorsaRiaTests
         public void DamagedReplyFrameIsAParsingError(int index, byte value)
         {
             _serial.Reply(0);
-            var frame = _serial.Replies.ToArray();
+            var frame = _serial.Input.ToArray();
             frame[index] = value;
-            _serial.Replies.Clear();
+            _serial.Input.Clear();
             foreach (var b in frame)
-                _serial.Replies.Enqueue(b);
+                _serial.Input.Enqueue(b);
 
             var exc = Assert.ThrowsAny<Exception>(() => Driver().WriteSettings(false, false));
 
