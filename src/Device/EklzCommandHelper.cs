@@ -44,9 +44,9 @@ namespace Device
 
         public static byte[] ToBytesAsBcd(this double numb, int len, int decimalPlaces)
         {
-            // Scales to an integer before encoding. Example: 12.345 with 2 decimal places becomes
-            // 1234.
-            return ((ulong) (numb * (ulong) Math.Pow(10, decimalPlaces)).Truncate(0)).ToBytesAsBcd(len);
+            // Scales to an integer before encoding, in decimal so that 0.29 becomes 29 and not 28.
+            // Example: 12.345 with 2 decimal places becomes 1234.
+            return ((ulong) decimal.Truncate((decimal) numb * (ulong) Math.Pow(10, decimalPlaces))).ToBytesAsBcd(len);
         }
 
         public static byte FromBcd(this byte bcd)

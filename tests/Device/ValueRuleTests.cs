@@ -21,6 +21,8 @@ public class ValueRuleTests
         Assert.Equal(0x23, ((byte) 123).ToBcd());
         Assert.Equal(20, ((byte) 0x1A).FromBcd());
         Assert.Equal("00-12-34", BitConverter.ToString(12.345.ToBytesAsBcd(3, 2)));
+        Assert.Equal("00-00-29", BitConverter.ToString(0.29.ToBytesAsBcd(3, 2)));
+        Assert.Equal("00-01-15", BitConverter.ToString(1.15.ToBytesAsBcd(3, 2)));
         Assert.Throws<ArgumentException>(() => new byte[0].FromBcd());
         Assert.Throws<ArgumentException>(() => new byte[9].FromBcd());
         Assert.Equal(258UL, new byte[] { 1, 2 }.AsBigEndianNumber());

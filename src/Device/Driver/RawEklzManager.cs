@@ -47,12 +47,13 @@ namespace Device.Driver {
 
         /// <summary>
         /// Accepts both plain success and success with the "almost full" warning; anything else is
-        /// thrown with the code from the reply.
+        /// thrown with the code from the reply, and a reply too short to hold one without a code.
         /// </summary>
         private void CheckResponse(byte[] response, int minLength, string errorDescription) {
-            if (response.Length < minLength ||
-                (response[EklzProtocolConstants.ErrorCodePosition] != EklzErrors.OperationSuccessCode &&
-                response[EklzProtocolConstants.ErrorCodePosition] != EklzErrors.OperationSuccessButEklzIsAlmostFullCode))
+            if (response.Length < minLength)
+                throw new EklzException(errorDescription);
+            if (response[EklzProtocolConstants.ErrorCodePosition] != EklzErrors.OperationSuccessCode &&
+                response[EklzProtocolConstants.ErrorCodePosition] != EklzErrors.OperationSuccessButEklzIsAlmostFullCode)
                 throw new EklzException(response[EklzProtocolConstants.ErrorCodePosition], errorDescription);
         }
     }

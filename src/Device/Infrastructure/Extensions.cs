@@ -20,15 +20,6 @@ namespace Device.Infrastructure
             return data.Length == 0;
         }
 
-        /// <summary>
-        /// Drops the digits after the given number of decimal places without rounding.
-        /// </summary>
-        public static double Truncate(this double value, int digits)
-        {
-            var scale = Math.Pow(10, digits);
-            return Math.Truncate(value * scale) / scale;
-        }
-
         public static string ToPrintable(this double value, int decimals)
         {
             return value.ToString("F" + decimals, CultureInfo.InvariantCulture);
