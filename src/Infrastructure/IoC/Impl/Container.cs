@@ -102,17 +102,19 @@ namespace Infrastructure.IoC.Impl
 		public string WhatDoWeHave()
 		{
 			var sb = new StringBuilder();
-			foreach (var kvp in plugins) {
-				sb.AppendFormat("{0} : {1}", kvp.Key.GetFullName(), kvp.Value);
-                sb.AppendLine();
-			}
+			lock (syncObj)
+				foreach (var kvp in plugins) {
+					sb.AppendFormat("{0} : {1}", kvp.Key.GetFullName(), kvp.Value);
+					sb.AppendLine();
+				}
 			return sb.ToString();
 		}
 
 		public void AssertConfigurationIsValid() {
             // Copied first because building may add entries; any failing registration throws.
-            foreach (var kvp in plugins.ToArray())
-                GetInstance(kvp.Key);
+            lock (syncObj)
+                foreach (var kvp in plugins.ToArray())
+                    GetInstance(kvp.Key);
 		}
 
         public IEnumerable<KeyValuePair<Type, IPlugin>> GetPlugins() {
