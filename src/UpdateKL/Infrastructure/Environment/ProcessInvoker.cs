@@ -10,7 +10,8 @@ namespace UpdateKL.Infrastructure.Environment
         {
             // Relative names and arguments resolve against the application folder, not the current
             // directory.
-            Process.Start(new ProcessStartInfo(name, arguments) { CreateNoWindow = true, WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory });
+            // The handle is released at once; the started process runs on.
+            Process.Start(new ProcessStartInfo(name, arguments) { CreateNoWindow = true, WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory })?.Dispose();
         }
     }
 }
