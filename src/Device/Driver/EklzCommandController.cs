@@ -59,7 +59,12 @@ namespace Device.Driver
 
         private EklzResponse Write(byte[] request, int attempts)
         {
-            var reader = new ByteReader(_commandWriter.WriteCommand(request, attempts));
+            var reply = _commandWriter.WriteCommand(request, attempts);
+            // A reply too short to hold a result code is taken as "no unit on the line", as in
+            // RawEklzManager.CheckConnection.
+            if (reply.IsEmpty())
+                throw new EklzException("ЭКЛЗ не подключена");
+            var reader = new ByteReader(reply);
             return new EklzResponse(reader.ReadByte(), reader.ReadToEnd());
         }
     }

@@ -41,6 +41,10 @@ namespace DorsaRia.FiscalStorage.Protocol
             {
                 throw new DataParsingException("Неверная контрольная сумма ответа ФН");
             }
+            if (reply.Length == 0)
+            {
+                throw new DataParsingException("Пустой ответ ФН");
+            }
             return reply;
         }
 
